@@ -15,17 +15,6 @@ namespace DeviceCompare
         static readonly string DELAY_TIME = Path.Combine(STARTUP_PATH, "DelayTime.txt");
         const string INSTANCE_ID = "Instance ID:";
 
-        /// <summary>
-        /// The same numbers that Program sends.
-        /// </summary>
-        const int WM_USER = 1024;
-        const int DC_RESET = WM_USER + 1;
-        const int DC_SYNC = WM_USER + 2;
-        const int DC_START = WM_USER + 3;
-        const int DC_STOP = WM_USER + 4;
-        const int DC_CLOSE = WM_USER + 6;
-        const int DC_SCAN = WM_USER + 7;
-
         public MainForm()
         {
             InitializeComponent();
@@ -91,22 +80,22 @@ namespace DeviceCompare
             {
                 switch (m.Msg)
                 {
-                    case DC_RESET:
+                    case Program.DC_RESET:
                         Reset();
                         break;
-                    case DC_SYNC:
+                    case Program.DC_SYNC:
                         Sync();
                         break;
-                    case DC_START:
+                    case Program.DC_START:
                         StartCompare((int)m.LParam);
                         break;
-                    case DC_STOP:
+                    case Program.DC_STOP:
                         StopCompare();
                         break;
-                    case DC_CLOSE:
+                    case Program.DC_CLOSE:
                         Close();
                         break;
-                    case DC_SCAN:
+                    case Program.DC_SCAN:
                         Scan();
                         break;
                 }

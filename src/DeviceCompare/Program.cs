@@ -27,12 +27,12 @@ namespace DeviceCompare
         /// The receiving window must handle these same numbers. WM_USER + 5 is not sent from here.
         /// </summary>
         const int WM_USER = 1024;
-        const int DC_RESET = WM_USER + 1;
-        const int DC_SYNC = WM_USER + 2;
-        const int DC_START = WM_USER + 3;
-        const int DC_STOP = WM_USER + 4;
-        const int DC_CLOSE = WM_USER + 6;
-        const int DC_SCAN = WM_USER + 7;
+        internal const int DC_RESET = WM_USER + 1;
+        internal const int DC_SYNC = WM_USER + 2;
+        internal const int DC_START = WM_USER + 3;
+        internal const int DC_STOP = WM_USER + 4;
+        internal const int DC_CLOSE = WM_USER + 6;
+        internal const int DC_SCAN = WM_USER + 7;
 
         [STAThread]
         static void Main(string[] args)
