@@ -31,11 +31,10 @@ public class DeviceCompareTests : IDisposable
         return (T)form.Controls[name];
     }
 
-    string Open()
+    void Open()
     {
         form = new MainForm();
         form.Show();
-        return Log;
     }
 
     string Log
