@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Threading;
 using RebootAutoRunSample.Helper;
 using Xunit;
 
@@ -67,10 +68,16 @@ public class RebootAutoRunSampleTests
     }
 
     [Fact]
-    public void ExecuteOfMissingProgramSetsErrorMessage()
+    public void ExecuteOfMissingProgramSetsErrorMessageAndLongErrorOutputDoesNotHang()
     {
         Assert.Equal("", CMDHelper.Instance.Execute("no-such-program-here"));
         Assert.NotEqual("", CMDHelper.Instance.ErrorMessage);
+
+        string output = null;
+        var run = new Thread(() => output = CMDHelper.Instance.Execute("sh", "-c \"head -c 1000000 /dev/zero >&2; echo done\"")) { IsBackground = true };
+        run.Start();
+        Assert.True(run.Join(30000));
+        Assert.Equal("done\n", output);
     }
 
     [Fact]
@@ -78,9 +85,15 @@ public class RebootAutoRunSampleTests
     {
         string folder = NewFolder();
         string file = Path.Combine(folder, "new", "a.txt");
+        string cwd = Environment.CurrentDirectory;
 
         Assert.True(FileHelper.Instance.CreateFile(file, "text"));
         Assert.Equal("text", File.ReadAllText(file));
+        Environment.CurrentDirectory = folder;
+        bool bare = FileHelper.Instance.CreateFile("b.txt", "bare");
+        Environment.CurrentDirectory = cwd;
+        Assert.True(bare, FileHelper.Instance.ErrorMessage);
+        Assert.Equal("bare", File.ReadAllText(Path.Combine(folder, "b.txt")));
         Assert.True(FileHelper.Instance.DeleteFile(Path.Combine(folder, "missing.txt")));
         Directory.Delete(folder, true);
     }

@@ -29,6 +29,7 @@ namespace DeviceCompare
                 {
                     foreach (FileInfo file1 in dr.GetFiles()) //開啟資料夾中文字檔
                     {
+                        LoggerClose();
                         SWriter = new StreamWriter(log_path + @"\" + @"debuglog\" + file1.Name, true);
                     }
                 }
@@ -45,6 +46,7 @@ namespace DeviceCompare
                     LogFileFlag = string.Format(@"{0}_{1:yyyyMMdd_HHmmss}.log", fileName, DateTime.Now);
                     // The path itself is used as the format string, so it must not contain braces.
                     LogFile = string.Format(log_path + @"\" + @"debuglog\" + LogFileFlag, Array.Empty<object>());
+                    LoggerClose();
                     if (File.Exists(LogFile))
                     {
                         File.Delete(LogFile);

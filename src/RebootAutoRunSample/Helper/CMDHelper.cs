@@ -53,14 +53,21 @@ namespace RebootAutoRunSample.Helper
             try
             {
                 p.Start();
-                // Blocks until the process closes its output stream. Only standard output is
-                // returned. On failure the result stays empty and ErrorMessage holds the exception
-                // text.
+                // Standard error is read aside and dropped, so a full error pipe cannot block the
+                // program. Blocks until the process closes its output stream and exits. Only
+                // standard output is returned. On failure the result stays empty and ErrorMessage
+                // holds the exception text.
+                p.BeginErrorReadLine();
                 retVal = p.StandardOutput.ReadToEnd();
+                p.WaitForExit();
             }
             catch (Exception e1)
             {
                 ErrorMessage = e1.Message;
+            }
+            finally
+            {
+                p.Dispose();
             }
 
             return retVal;

@@ -43,7 +43,7 @@ namespace RebootAutoRunSample.Helper
             {
                 // The parent folder is created first, because File.CreateText cannot create
                 // missing directories.
-                string folderPath = Path.GetDirectoryName(path);
+                string folderPath = Path.GetDirectoryName(Path.GetFullPath(path));
                 if (!Directory.Exists(folderPath))
                     Directory.CreateDirectory(folderPath);
 
