@@ -159,7 +159,7 @@ namespace DeviceCompare
             // can be returned.
             if (Process.GetProcessesByName(curr_proc_name).Length > 1)
             {
-                Process[] procList = Process.GetProcessesByName(curr_proc_name); ;
+                Process[] procList = Process.GetProcessesByName(curr_proc_name);
                 for (int i = 0; i < procList.Length; ++i)
                 {
                     // Instances without a main window are skipped. If none has one, null is

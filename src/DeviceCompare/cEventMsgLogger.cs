@@ -45,7 +45,7 @@ namespace DeviceCompare
                     // the same second replaces that file.
                     LogFileFlag = string.Format(@"{0}_{1:yyyyMMdd_HHmmss}.log", fileName, DateTime.Now);
                     // The path itself is used as the format string, so it must not contain braces.
-                    LogFile = string.Format(log_path + @"\" + @"debuglog\" + LogFileFlag, Array.Empty<object>());
+                    LogFile = string.Format(log_path + @"\" + @"debuglog\" + LogFileFlag);
                     LoggerClose();
                     if (File.Exists(LogFile))
                     {
