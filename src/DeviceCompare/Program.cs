@@ -21,7 +21,7 @@ namespace DeviceCompare
         /// SendMessage waits until the target window has handled the message.
         /// </summary>
         [System.Runtime.InteropServices.DllImport("User32.dll", CharSet = System.Runtime.InteropServices.CharSet.Auto)]
-        public static extern uint SendMessage(IntPtr hWnd, int Msg, IntPtr wParam, IntPtr lParm);
+        public static extern uint SendMessage(IntPtr hWnd, int Msg, IntPtr wParam, IntPtr lParam);
 
         /// <summary>
         /// The receiving window must handle these same numbers. WM_USER + 5 is not sent from here.
@@ -61,10 +61,10 @@ namespace DeviceCompare
                             IntPtr delayTime = IntPtr.Zero;
                             if (1 < args.Length)
                             {
-                                ushort hex = 0;
-                                if (ushort.TryParse(args[1].Trim(), out hex))
-                                    if (hex > 0)
-                                        delayTime = (IntPtr)hex;
+                                ushort delay = 0;
+                                if (ushort.TryParse(args[1].Trim(), out delay))
+                                    if (delay > 0)
+                                        delayTime = (IntPtr)delay;
                             }
                             SendMessage(handle, DC_START, IntPtr.Zero, delayTime);
                             break;
@@ -121,16 +121,16 @@ namespace DeviceCompare
                             IntPtr delayTime = IntPtr.Zero;
                             if (1 < args.Length)
                             {
-                                ushort hex = 0;
-                                if (ushort.TryParse(args[1].Trim(), out hex))
-                                    if (hex > 0)
+                                ushort delay = 0;
+                                if (ushort.TryParse(args[1].Trim(), out delay))
+                                    if (delay > 0)
                                     {
                                         // The delay is also saved to DelayTime.txt in the startup
                                         // folder before the form opens.
-                                        delayTime = (IntPtr)hex;
+                                        delayTime = (IntPtr)delay;
 
                                         //寫入Delay Time到TXT檔中
-                                        MainForm.WriteToTxt(hex.ToString(), Path.Combine(Application.StartupPath, "DelayTime.txt"), false);
+                                        MainForm.WriteToTxt(delay.ToString(), Path.Combine(Application.StartupPath, "DelayTime.txt"), false);
                                         Thread.Sleep(500);
                                     }
                             }
